@@ -1,0 +1,9 @@
+namespace SYLERO.CarManager.ServiceHost.Entity
+{
+    /// <summary>
+    /// 合同信息
+    /// </summary>
+    public class ContractInfo
+    {
+    }
+}
