@@ -27,7 +27,7 @@ namespace Fleck
         /// <param name="config"></param>
         public void Start(Action<IWebSocketConnection> config)
         {
-            _server.AddWebSocketService<WebSocketConnection>("/", connection => config(connection));
+            _server.AddWebSocketService<WebSocketConnection>("/", config);
             _server.Start();
         }
     }
