@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using SYLERO.CarManager.ServiceHost.Common.Helpers;
 using Xunit;
 
@@ -48,11 +50,12 @@ namespace Common.Tests
             {
                 string line = "张三 修改车辆 " + Guid.NewGuid(), admin = "Administrator 修改车辆 " + Guid.NewGuid();
                 CommonHelper.Instance.WritLogs(admin);
-                CommonHelper.Instance.WritLogs(line);
-                for (int i = 0; i < 50 && !CommonHelper.Instance.ReadLogs().Contains(line); i++) Thread.Sleep(100);
+                // 同时记录多条，记录的同时读取
+                for (int i = 0; i < 10; i++) CommonHelper.Instance.WritLogs(line + " " + i);
+                for (int i = 0; i < 100 && CommonHelper.Instance.ReadLogs().Split('\n').Count(l => l.Contains(line)) < 10; i++) Thread.Sleep(50);
                 AppDomain.CurrentDomain.SetData("result", new[] { line, admin, CommonHelper.Instance.ReadLogs() });
             });
-            Assert.Contains(seen[0], seen[2]);
+            Assert.Equal(10, seen[2].Split('\n').Count(l => l.Contains(seen[0])));
             Assert.DoesNotContain(seen[1], seen[2]);
         }
 
@@ -62,9 +65,11 @@ namespace Common.Tests
             var seen = ProgramDomain.Run(() =>
             {
                 string text = "诊断 " + Guid.NewGuid(), logs = "";
-                LogHelper.WriteLog(LogLevelEnum.Warn, text);
+                // 多个线程同时记录，每条都写入
+                Parallel.For(0, 20000, i => LogHelper.WriteLog(LogLevelEnum.Warn, text));
+                LogHelper.WriteLog(LogLevelEnum.Warn, text + " 完");
                 string file = AppDomain.CurrentDomain.BaseDirectory + "Logs/log.txt";
-                for (int i = 0; i < 100 && !logs.Contains(text); i++)
+                for (int i = 0; i < 100 && !logs.Contains(text + " 完"); i++)
                 {
                     Thread.Sleep(100);
                     if (File.Exists(file))
@@ -73,7 +78,7 @@ namespace Common.Tests
                 }
                 AppDomain.CurrentDomain.SetData("result", new[] { text, logs });
             });
-            Assert.Contains(seen[0], seen[1]);
+            Assert.Equal(20001, seen[1].Split('\n').Count(line => line.Contains(seen[0])));
         }
     }
 }

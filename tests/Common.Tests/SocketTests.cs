@@ -1,11 +1,17 @@
 using System;
+using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using SYLERO.CarManager.ServiceHost.Common;
 using SYLERO.CarManager.ServiceHost.Common.Helpers;
 using SYLERO.CarManager.ServiceHost.Entity;
 using Xunit;
+
+// 推送测试测量进程的CPU时间，测试不并行
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Common.Tests
 {
@@ -16,16 +22,22 @@ namespace Common.Tests
             return Encoding.ASCII.GetString(TransferFiles.ReceiveData(client, length));
         }
 
-        /// <summary>
-        /// 监听线程是静态的，每个进程只能启动一次：推送的各步骤在同一次启动中
-        /// </summary>
-        [Fact]
-        public void PushServerRegistersUsersPushesAndStops()
+        private static int FreePort()
         {
             var free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
             free.Stop();
+            return port;
+        }
+
+        /// <summary>
+        /// 服务端socket是静态的：推送的各步骤在同一个测试中
+        /// </summary>
+        [Fact]
+        public void PushServerRegistersUsersPushesAndStops()
+        {
+            int port = FreePort();
             SocketServerHelper.Instance.StartSocket("127.0.0.1", port);
             using (var client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 5000 })
             {
@@ -48,11 +60,41 @@ namespace Common.Tests
                 Assert.Equal("FF027001-app", Read(client, 12));
                 Assert.False(SocketServerHelper.Instance.SendMessage("FF03", 7001));
             }
+
+            // 多个客户端同时发送：各自收到自己的回复，登记的是自己的连接
+            Parallel.For(7101, 7105, id =>
+            {
+                using (var client = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 5000 })
+                {
+                    client.Connect("127.0.0.1", port);
+                    Read(client, 4);
+                    for (int i = 0; i < 3000; i++)
+                    {
+                        client.Send(Encoding.ASCII.GetBytes("FF01" + id));
+                        Assert.Equal("FF01" + id, Read(client, 8));
+                    }
+                    Assert.Equal(client.LocalEndPoint.ToString(), Session.Instance.DictionaeryIps[id]);
+                }
+            });
             SocketServerHelper.Instance.StopSpcket();
             using (var late = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
             {
                 Assert.Throws<SocketException>(() => late.Connect("127.0.0.1", port));
             }
+
+            // 关闭后可再次启动；再关闭后监听线程不再空转
+            port = FreePort();
+            SocketServerHelper.Instance.StartSocket("127.0.0.1", port);
+            using (var again = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp) { ReceiveTimeout = 5000 })
+            {
+                again.Connect("127.0.0.1", port);
+                Assert.Equal(TcpHeader.ConnectionState, Read(again, 4));
+            }
+            SocketServerHelper.Instance.StopSpcket();
+            Thread.Sleep(500);
+            var cpu = Process.GetCurrentProcess().TotalProcessorTime;
+            Thread.Sleep(1000);
+            Assert.True((Process.GetCurrentProcess().TotalProcessorTime - cpu).TotalMilliseconds < 500);
         }
 
         [Fact]

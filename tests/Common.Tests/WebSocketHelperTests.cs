@@ -25,11 +25,16 @@ namespace Common.Tests
         public void NotifyReachesEveryClientAndCloseAllClientsClosesThem()
         {
             var helper = WebSocketHelper.Instance;
-            var clients = new[] { new ClientWebSocket(), new ClientWebSocket() };
+            var clients = Enumerable.Range(0, 10).Select(i => new ClientWebSocket()).ToArray();
+            // 客户端连接的同时发送消息
+            bool connected = false;
+            var notifying = Task.Run(() => { while (!connected) helper.Notify(); });
             foreach (var client in clients)
             {
                 Assert.True(client.ConnectAsync(new Uri("ws://127.0.0.1:5556"), CancellationToken.None).Wait(5000));
             }
+            connected = true;
+            notifying.Wait();
             var first = clients.Select(Receive).ToArray();
             for (int i = 0; i < 50 && !Task.WaitAll(first, 200); i++) helper.Notify();
             Assert.All(first, message => Assert.StartsWith("服务器消息：", message.Result));

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Configuration;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using SYLERO.CarManager.ServiceHost.Common.Helpers;
 using SYLERO.CarManager.ServiceHost.Entity;
 
@@ -67,13 +69,14 @@ namespace SYLERO.CarManager.ServiceHost.Common
         }
 
         #region 用户token维护
-        private const string tokenkey = "changeme";//密钥
+        private static readonly string tokenkey = ConfigurationManager.AppSettings["TokenKey"];//密钥，见宿主配置文件appSettings的TokenKey
 
         /// <summary>
         /// 生成Token
         /// </summary>
         /// <param name="user"></param>
         /// <returns></returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public string CreateToken(UserInfo user)
         {
             string key = string.Format("{0}-{1}", user.Id, user.Extend);
@@ -97,6 +100,7 @@ namespace SYLERO.CarManager.ServiceHost.Common
         /// </summary>
         /// <param name="ktoken"></param>
         /// <returns></returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public bool CheckeToken(string ktoken)
         {
             bool res = false;

@@ -122,19 +122,23 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
                         return;
                     string dirString = string.Format("{0}OpearLogs{1}", GetCurrentDirectory(), Path.DirectorySeparatorChar);
                     string filePath = string.Format("{0}{1}.txt", dirString, $"{DateTime.Now.Year}-{DateTime.Now.Month}-{DateTime.Now.Day}");
-                    if (!Directory.Exists(dirString))
+                    //同时记录的多条依次写入
+                    lock (Instance)
                     {
-                        Directory.CreateDirectory(dirString);
-                    }
-                    if (!File.Exists(filePath))
-                    {
-                        File.Create(filePath).Close();
-                    }
-                    using (StreamWriter sw = new StreamWriter(filePath, true))//true表示当文件存在时，追加而不覆盖。
-                    {
-                        sw.WriteLine($"{DateTime.Now}-{line}");
-                        sw.Close();
-                        sw.Dispose();
+                        if (!Directory.Exists(dirString))
+                        {
+                            Directory.CreateDirectory(dirString);
+                        }
+                        if (!File.Exists(filePath))
+                        {
+                            File.Create(filePath).Close();
+                        }
+                        using (StreamWriter sw = new StreamWriter(filePath, true))//true表示当文件存在时，追加而不覆盖。
+                        {
+                            sw.WriteLine($"{DateTime.Now}-{line}");
+                            sw.Close();
+                            sw.Dispose();
+                        }
                     }
                 }
                 catch (Exception ex)
@@ -157,7 +161,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
             {
                 return "";
             }
-            using (StreamReader sr = new StreamReader(filePath))
+            using (StreamReader sr = new StreamReader(new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))//读取时允许同时记录
             {
                 string line;
                 while ((line = sr.ReadLine()) != null)

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Configuration;
 using System.IO;
 using System.Threading;
@@ -47,11 +48,11 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
     public static class LogHelper
     {
         private static log4net.ILog _logger;
-        private static readonly Queue<IsonforLogInfo> LogQueue;
+        private static readonly ConcurrentQueue<IsonforLogInfo> LogQueue;
 
         static LogHelper()
         {
-            LogQueue = new Queue<IsonforLogInfo>();
+            LogQueue = new ConcurrentQueue<IsonforLogInfo>();
             StartLogging();
         }
 
@@ -61,10 +62,10 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
             {
                 while (true)
                 {
-                    if (LogQueue.Count <= 0)
+                    if (!LogQueue.TryDequeue(out IsonforLogInfo logInfo))
                         Thread.Sleep(3000);
                     else
-                        PersistentLogObject(LogQueue.Dequeue());
+                        PersistentLogObject(logInfo);
                 }
             }) { Name = "YYLoggingThread", IsBackground = true };
             thread.Start();

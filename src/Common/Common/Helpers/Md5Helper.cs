@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -66,7 +67,8 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
         public string GenerateKey()
         {
             DESCryptoServiceProvider des = (DESCryptoServiceProvider)DES.Create();
-            return Encoding.ASCII.GetString(des.Key);
+            //每字节只取ASCII的7位，返回的字符串即是所用的密钥
+            return Encoding.ASCII.GetString(des.Key.Select(b => (byte)(b & 0x7F)).ToArray());
         }
 
         #endregion

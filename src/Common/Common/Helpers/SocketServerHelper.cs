@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Text;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 
 namespace SYLERO.CarManager.ServiceHost.Common.Helpers
 {
@@ -15,20 +16,17 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
     {
         public static SocketServerHelper Instance { get; set; }
 
-        private static byte[] result = new byte[1024];//数据缓存区1K
-
         private static Socket _serverSocket;
 
         //保存服务端监听线程
         private static Thread _myThread;
 
-        private static Dictionary<string, Socket> _clientSockets;
+        private static IDictionary<string, Socket> _clientSockets;
 
         static SocketServerHelper()
         {
             Instance = new SocketServerHelper();
-            _clientSockets = new Dictionary<string, Socket>();
-            _myThread = new Thread(ListenClientConnect);
+            _clientSockets = new ConcurrentDictionary<string, Socket>();
         }
 
         /// <summary>
@@ -45,6 +43,11 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
                     Thread receiveThread = new Thread(ReceiveMessage);
                     receiveThread.Start(clientSocket);
                 }
+                catch (ObjectDisposedException)
+                {
+                    //监听socket已关闭，结束监听线程
+                    break;
+                }
                 catch (Exception)
                 {
                 }
@@ -58,6 +61,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
         static void ReceiveMessage(object clientSocket)
         {
             Socket myClientSocket = (Socket)clientSocket;
+            byte[] result = new byte[1024];//数据缓存区1K，每个连接各自一个
             _clientSockets.Add(myClientSocket.RemoteEndPoint.ToString(), myClientSocket);
             while (true)
             {
@@ -83,14 +87,17 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
             string msg = message.Substring(4);
             if (code == "FF01")
             {
-                if (!Session.Instance.DictionaeryIps.ContainsKey(int.Parse(msg)))
+                lock (Session.Instance.DictionaeryIps)
                 {
-                    Session.Instance.DictionaeryIps.Add(int.Parse(msg), socekt.RemoteEndPoint.ToString());
-                }
-                else
-                {
-                    if (Session.Instance.DictionaeryIps[int.Parse(msg)] != socekt.RemoteEndPoint.ToString())
-                        Session.Instance.DictionaeryIps[int.Parse(msg)] = socekt.RemoteEndPoint.ToString();
+                    if (!Session.Instance.DictionaeryIps.ContainsKey(int.Parse(msg)))
+                    {
+                        Session.Instance.DictionaeryIps.Add(int.Parse(msg), socekt.RemoteEndPoint.ToString());
+                    }
+                    else
+                    {
+                        if (Session.Instance.DictionaeryIps[int.Parse(msg)] != socekt.RemoteEndPoint.ToString())
+                            Session.Instance.DictionaeryIps[int.Parse(msg)] = socekt.RemoteEndPoint.ToString();
+                    }
                 }
                 byte[] buffer = Encoding.ASCII.GetBytes(message);
                 socekt.Send(buffer);
@@ -143,6 +150,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
                 _serverSocket.Listen(1000);
                 LogHelper.WriteLog(LogLevelEnum.Error, $"启动监听{_serverSocket.LocalEndPoint.ToString()}成功");
                 //启动监听线程
+                _myThread = new Thread(ListenClientConnect);
                 _myThread.Start();
             }
             catch (Exception ex)

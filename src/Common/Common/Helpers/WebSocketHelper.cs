@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Concurrent;
 using Fleck;
 
 namespace SYLERO.CarManager.ServiceHost.Common.Helpers
@@ -20,7 +21,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
         /// </summary>
         static WebSocketHelper()
         {
-            dic_Sockets = new Dictionary<string, IWebSocketConnection>();
+            dic_Sockets = new ConcurrentDictionary<string, IWebSocketConnection>();
             Instance = new WebSocketHelper();
         }
 
