@@ -31,7 +31,7 @@ namespace ServiceHostExample
             }
             SocketServerHelper.Instance.StopSpcket();
             webSocket.CloseAllClients();
-            //监听线程是前台线程，需结束进程
+            //各连接的接收线程是前台线程，需结束进程
             Environment.Exit(0);
         }
     }
