@@ -85,7 +85,7 @@ namespace SYLERO.CarManager.ServiceHost.Common
             {
                 dictionaryTokens.Remove(key);
                 //发消息给在线用户下线
-                SocketServerHelper.Instance.SendMessage(string.Format("{0}{1}", "FF02", key), user.Id);
+                SocketServerHelper.Instance.SendMessage(string.Format("{0}{1}", TcpHeader.OtherLogin, key), user.Id);
                 //移除在线用户tcpip连接
                 SocketServerHelper.Instance.RmoveSocket(user.Id);
             }

@@ -39,7 +39,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
                 try
                 {
                     Socket clientSocket = _serverSocket.Accept();
-                    clientSocket.Send(Encoding.ASCII.GetBytes("FF01"));
+                    clientSocket.Send(Encoding.ASCII.GetBytes(TcpHeader.ConnectionState));
                     Thread receiveThread = new Thread(ReceiveMessage);
                     receiveThread.Start(clientSocket);
                 }
@@ -85,7 +85,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
         {
             string code = message.Substring(0, 4);
             string msg = message.Substring(4);
-            if (code == "FF01")
+            if (code == TcpHeader.ConnectionState)
             {
                 lock (Session.Instance.DictionaeryIps)
                 {
