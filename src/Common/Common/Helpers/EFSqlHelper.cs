@@ -15,7 +15,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
     /// <summary>
     /// sql辅助类
     /// </summary>
-    internal class EFSqlHeler
+    internal class EFSqlHelper
     {
         /// <summary>
         /// 把实体类集合数据批量插入到数据库
@@ -34,19 +34,17 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
             var type = typeof(T);
             var bulkCopy = new SqlBulkCopy(conn);//获得批量插入类SqlBulkCopy对象
             bulkCopy.DestinationTableName = type.Name;//告诉它是要把数据插入类名表中，所以类名要跟数据库表名一致
-            var properties = type.GetProperties().Where(EventTypeFilter).ToArray();//获取实体类的属性
+            var properties = type.GetProperties().Where(PropertyFilter).ToArray();//获取实体类的属性
             var table = new DataTable();//利用DataTable方式批量导入数据
             foreach (var property in properties)
             {
+                Type propertyType = property.PropertyType;
+                if (propertyType.IsGenericType && propertyType.GetGenericTypeDefinition() == typeof(Nullable<>))
                 {
-                    Type propertyType = property.PropertyType;
-                    if (propertyType.IsGenericType && propertyType.GetGenericTypeDefinition() == typeof(Nullable<>))
-                    {
-                        propertyType = Nullable.GetUnderlyingType(propertyType);
-                    }
-
-                    table.Columns.Add(new DataColumn(property.Name, propertyType));
+                    propertyType = Nullable.GetUnderlyingType(propertyType);
                 }
+
+                table.Columns.Add(new DataColumn(property.Name, propertyType));
             }
 
             foreach (var entity in entities)
@@ -66,7 +64,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
         /// </summary>
         /// <param name="p"></param>
         /// <returns></returns>
-        bool EventTypeFilter(PropertyInfo p)
+        bool PropertyFilter(PropertyInfo p)
         {
             var attribute = Attribute.GetCustomAttribute(p, typeof(AssociationAttribute)) as AssociationAttribute;
             if (attribute == null) return true;
