@@ -19,7 +19,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
         private static Socket _serverSocket;
 
         //保存服务端监听线程
-        private static Thread _myThread;
+        private static Thread _listenThread;
 
         private static IDictionary<string, Socket> _clientSockets;
 
@@ -81,7 +81,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
             }
         }
 
-        private static void ParseMessage(string message, Socket socekt)
+        private static void ParseMessage(string message, Socket socket)
         {
             string code = message.Substring(0, 4);
             string msg = message.Substring(4);
@@ -91,22 +91,21 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
                 {
                     if (!Session.Instance.DictionaeryIps.ContainsKey(int.Parse(msg)))
                     {
-                        Session.Instance.DictionaeryIps.Add(int.Parse(msg), socekt.RemoteEndPoint.ToString());
+                        Session.Instance.DictionaeryIps.Add(int.Parse(msg), socket.RemoteEndPoint.ToString());
                     }
                     else
                     {
-                        if (Session.Instance.DictionaeryIps[int.Parse(msg)] != socekt.RemoteEndPoint.ToString())
-                            Session.Instance.DictionaeryIps[int.Parse(msg)] = socekt.RemoteEndPoint.ToString();
+                        if (Session.Instance.DictionaeryIps[int.Parse(msg)] != socket.RemoteEndPoint.ToString())
+                            Session.Instance.DictionaeryIps[int.Parse(msg)] = socket.RemoteEndPoint.ToString();
                     }
                 }
                 byte[] buffer = Encoding.ASCII.GetBytes(message);
-                socekt.Send(buffer);
+                socket.Send(buffer);
             }
         }
 
-        static void ResaveFiles(Socket client)
+        static void ReceiveFiles(Socket client)
         {
-            var ipep = (IPEndPoint)client.RemoteEndPoint;
             string FileName = System.Text.Encoding.Unicode.GetString(TransferFiles.ReceiveVarData(client)); // 接收文件名
             string FileLength = System.Text.Encoding.Unicode.GetString(TransferFiles.ReceiveVarData(client)); // 接收文件长度
             int nPkts = int.Parse(System.Text.Encoding.Unicode.GetString(TransferFiles.ReceiveVarData(client))); // 接收数据包个数
@@ -135,7 +134,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
         {
             try
             {
-                //通过Sokcet监听客户端连接
+                //通过Socket监听客户端连接
                 //声明IP地址
                 IPAddress address = IPAddress.Parse(ip);
                 //初始化socket
@@ -150,8 +149,8 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
                 _serverSocket.Listen(1000);
                 LogHelper.WriteLog(LogLevelEnum.Error, $"启动监听{_serverSocket.LocalEndPoint.ToString()}成功");
                 //启动监听线程
-                _myThread = new Thread(ListenClientConnect);
-                _myThread.Start();
+                _listenThread = new Thread(ListenClientConnect);
+                _listenThread.Start();
             }
             catch (Exception ex)
             {
