@@ -166,7 +166,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
                 string line;
                 while ((line = sr.ReadLine()) != null)
                 {
-                    logs += $"{line}{"\r\n"}";
+                    logs += $"{line}\r\n";
                 }
 
                 sr.Close();

@@ -66,7 +66,7 @@ namespace SYLERO.CarManager.ServiceHost.Common.Helpers
         /// <returns></returns>
         public string GenerateKey()
         {
-            DESCryptoServiceProvider des = (DESCryptoServiceProvider)DES.Create();
+            DES des = DES.Create();
             //每字节只取ASCII的7位，返回的字符串即是所用的密钥
             return Encoding.ASCII.GetString(des.Key.Select(b => (byte)(b & 0x7F)).ToArray());
         }
